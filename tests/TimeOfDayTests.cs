@@ -1,35 +1,24 @@
 using UnityEngine;
 using Xunit;
 
-public class TimeOfDayTests
+public class TimeOfDayTests : Play
 {
 	[Theory]
-	[InlineData(12f, 0f, 0f, 1f, 1f)]
-	[InlineData(19f, 0f, 0.667f, 0.667f, 0.667f)]
-	[InlineData(23f, 1f, 0f, 0f, 0.1f)]
+	[InlineData(12f, 0f, 0f, 0.95f, 1f)]
+	[InlineData(19f, 0f, 0.667f, 0.617f, 0.667f)]
+	[InlineData(23f, 1f, 0f, 0.1f, 0.1f)]
 	public void LightFogAndBlendsFollowTheHour(float hour, float dayNight, float dusk, float green, float intensity)
 	{
-		Engine.Unload();
-		GameObject sky = new GameObject("Sky");
-		Material material = new Material();
-		sky.AddComponent<MeshRenderer>().materials = new[] { material };
-		TimeOfDayController controller = sky.AddComponent<TimeOfDayController>();
-		controller.mainLight = new GameObject("Light").AddComponent<Light>();
-		controller.dayLightColour = new Color(1f, 1f, 1f, 1f);
-		controller.duskLightColour = new Color(1f, 0.5f, 0f, 1f);
-		controller.nightLightColour = new Color(0f, 0f, 0.2f, 1f);
-		controller.dayLightIntensity = 1f;
-		controller.duskLightIntensity = 0.5f;
-		controller.nightLightIntensity = 0.1f;
-		controller.timeOfDay = hour * 3600f;
-		Engine.Load();
-		Engine.Frame(0f);
+		TimeOfDayController clock = scene.timeOfDay;
+		clock.timeOfDay = hour * 3600f;
+		host.Run("wait 0.02");
+		Material sky = clock.GetComponent<MeshRenderer>().materials[0];
 
-		Assert.Equal(dayNight, material.GetFloat("_DayNightBlend"), 0.001f);
-		Assert.Equal(dusk, material.GetFloat("_DuskBlend"), 0.001f);
-		Assert.Equal(green, controller.mainLight.color.g, 0.001f);
-		Assert.Equal(intensity, controller.mainLight.intensity, 0.001f);
-		Assert.Equal(controller.mainLight.color, RenderSettings.fogColor);
-		Assert.Equal(controller.mainLight.color, material.GetColor("_FogTint"));
+		Assert.Equal(dayNight, sky.GetFloat("_DayNightBlend"), 0.001f);
+		Assert.Equal(dusk, sky.GetFloat("_DuskBlend"), 0.001f);
+		Assert.Equal(green, clock.mainLight.color.g, 0.001f);
+		Assert.Equal(intensity, clock.mainLight.intensity, 0.001f);
+		Assert.Equal(clock.mainLight.color, RenderSettings.fogColor);
+		Assert.Equal(clock.mainLight.color, sky.GetColor("_FogTint"));
 	}
 }

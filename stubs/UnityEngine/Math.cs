@@ -156,7 +156,7 @@ namespace UnityEngine
 		static float Degrees(double radians)
 		{
 			float d = (float)(radians * 180.0 / Math.PI) % 360f;
-			d = d < 0f ? d + 360f : d;
+			d = d <= 0f ? d + 360f : d;
 			return d >= 360f ? 0f : d;
 		}
 
