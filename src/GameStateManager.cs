@@ -3,9 +3,9 @@ using UnityEngine;
 public class GameStateManager : MonoSingleton<GameStateManager> 
 {
 	/// <summary>
-	/// Starts as GS_Title, so ChangeGameState(GS_Title) in Start does nothing.
+	/// Starts as GS_None, so ChangeGameState(GS_Title) in Start runs InitTitle.
 	/// </summary>
-	private GameState gameState = GameState.GS_Title;
+	private GameState gameState = GameState.GS_None;
 	
 	public HUDManager hudManager;
 	
@@ -185,7 +185,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 	
 	void UpdateTitle()
 	{
-		if (bikeSetupTimer > 2.0f)
+		if (bikeSetupTimer > 0.0f)
 		{
 			bikeSetupTimer -= Time.deltaTime;
 			

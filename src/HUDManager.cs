@@ -107,5 +107,7 @@ public class HUDManager : MonoSingleton<HUDManager>
 
 	public void SetHUDState(HUDState newState)
 	{
+		hudState = newState;
+		mainRenderPlane.parent = (hudState == HUDState.HS_FIXED) ? cameraObj : cameraController;
 	}
 }

@@ -207,6 +207,9 @@ public class TimeOfDayController : MonoBehaviour {
 		GUIStyle textTextureShadow = new GUIStyle();
 		textTextureShadow.fontSize = 32;
 		textTextureShadow.normal.textColor = new Color (1,1,1,1);
+		
+		GUI.Label (new Rect (12, 12, 300, 40), PrintTime (timeOfDay), textTextureShadow);
+		GUI.Label (new Rect (10, 10, 300, 40), PrintTime (timeOfDay), textTexture);
 	}
 
 	private string PrintTime(float inputSeconds) {

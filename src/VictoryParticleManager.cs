@@ -53,9 +53,8 @@ public class VictoryParticleManager : MonoSingleton<VictoryParticleManager>
 			}
 		}
 		
-		// The countdown also runs from Start without Fire being called, so wave 0 fires once after
-		// load.
-		if (initialDelayTimer > 0f)
+		// Start and Reset arm the countdown; it runs only once Fire has triggered the sequence.
+		if (triggered && initialDelayTimer > 0f)
 		{
 			initialDelayTimer -= Time.deltaTime;
 			

@@ -19,6 +19,24 @@ public class FrontEndTests : Play
 	}
 
 	[Fact]
+	public void TitleHoldsTheFlyByStillAndLocksTheBikeAtItsStartUntilTheGame()
+	{
+		host.Run("wait 0.1", "pose 5 0 -400 0 90 0", "wait 1.8");
+		Assert.False(scene.riderCamera.activeInHierarchy);
+		Assert.True(scene.flybyCamera.activeSelf);
+		Assert.False(scene.flybyCamera.GetComponent<SplineInterpolator>().enabled);
+		Assert.Equal(RigidbodyConstraints.None, scene.bike.rigidbody.constraints);
+		host.Run("wait 0.2");
+		Assert.Equal(Scene.kBikeStart, scene.bike.transform.position);
+		Assert.Equal(Quaternion.identity, scene.bike.transform.rotation);
+		Assert.Equal(RigidbodyConstraints.FreezeAll, scene.bike.rigidbody.constraints);
+		ToHelmetPrompt();
+		Assert.Equal(RigidbodyConstraints.FreezeAll, scene.bike.rigidbody.constraints);
+		host.Run("key Space");
+		Assert.Equal(RigidbodyConstraints.None, scene.bike.rigidbody.constraints);
+	}
+
+	[Fact]
 	public void FlyByTypesTheBriefingHidesTheBillboardAndSpaceMovesOn()
 	{
 		host.Run("key Space", "wait 3.9");
@@ -98,5 +116,17 @@ public class FrontEndTests : Play
 		host.Run("key E", "wait 0.6");
 		Assert.Equal(30f, top.localPosition.y, 0.001f);
 		Assert.True(scene.car.allowControl);
+	}
+
+	[Fact]
+	public void HudIsFixedToTheHeadUntilTheEyesOpenAndAgainAfterReset()
+	{
+		Transform plane = scene.hudManager.mainRenderPlane;
+		ToHelmetPrompt();
+		Assert.Equal(scene.hudManager.cameraObj, plane.parent);
+		host.Run("key Space");
+		Assert.Equal(scene.hudManager.cameraController, plane.parent);
+		host.Run("wait 0.1", "key R");
+		Assert.Equal(scene.hudManager.cameraObj, plane.parent);
 	}
 }

@@ -22,7 +22,10 @@ public class WorldTests : Play
 	public void FFiresTheVictoryWavesInOrder()
 	{
 		Ride();
-		host.Run("wait 3", "key F", "wait 3.05");
+		host.Run("wait 3");
+		Assert.False(scene.fireworks.Exists(p => p.isPlaying));
+		host.Run("key F", "wait 3.05");
+		Assert.True(scene.fireworks[0].isPlaying);
 		Assert.False(scene.fireworks[1].isPlaying);
 		host.Run("wait 0.3");
 		Assert.True(scene.fireworks[1].isPlaying);
@@ -51,6 +54,15 @@ public class WorldTests : Play
 		host.Run("key N", "wait 1");
 		Assert.Equal(1f, clock.localTimeScale);
 		Assert.Equal(before + 61f / 60f, clock.timeOfDay, 0.1f);
+	}
+
+	[Fact]
+	public void ClockIsDrawnOverItsShadow()
+	{
+		host.Run("wait 1.5");
+		Assert.Equal(2, GUI.drawn.Count);
+		Assert.All(GUI.drawn, label => Assert.Equal("10:17.01", label.text));
+		Assert.True(GUI.drawn[0].position.x > GUI.drawn[1].position.x);
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
-// Stand-in for Unity's physics, particle, light, material and GUI style types: only the members the
-// game's scripts call, plus what the host sets and reads. Nothing is simulated or rendered. Not
-// Unity's code.
+// Stand-in for Unity's physics, particle, light, material and GUI types: only the members the game's
+// scripts call, plus what the host sets and reads. Nothing is simulated or rendered. Not Unity's
+// code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -140,5 +140,34 @@ namespace UnityEngine
 	{
 		public int fontSize { get; set; }
 		public GUIStyleState normal { get; } = new GUIStyleState();
+	}
+
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public static class GUI
+	{
+		/// <summary>
+		/// Host: the labels the last frame's OnGUI drew, in drawing order.
+		/// </summary>
+		public static readonly List<(Rect position, string text)> drawn = new List<(Rect, string)>();
+
+		public static void Label(Rect position, string text, GUIStyle style)
+		{
+			drawn.Add((position, text));
+		}
 	}
 }

@@ -42,6 +42,7 @@ namespace UnityEngine
 		public static void Frame(float step)
 		{
 			Time.deltaTime = step * Time.timeScale;
+			GUI.drawn.Clear();
 			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (!b.started && Runs(b))
@@ -81,6 +82,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			RenderSettings.fogColor = new Color();
+			GUI.drawn.Clear();
 		}
 
 		static List<MonoBehaviour> Behaviours()
