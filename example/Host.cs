@@ -128,8 +128,8 @@ public class Host
 			string indent = go.transform.parent ? "    " : "  ";
 			s.AppendLine(indent + go.name + (label ? " \"" + label.text + "\"" : go.transform.parent ? " y " + Format(go.transform.localPosition.y) : ""));
 		}
-		Rigidbody body = scene.bike.rigidbody;
 		s.AppendLine("drawn: " + string.Join(", ", GUI.drawn.Select(label => "\"" + label.text + "\" at " + label.position.x + "," + label.position.y)));
+		Rigidbody body = scene.bike.rigidbody;
 		s.AppendLine("bike: at " + scene.bike.transform.position + " turned " + scene.bike.transform.eulerAngles +
 			", speed " + Format(body.velocity.magnitude) + " m/s" +
 			(body.constraints == RigidbodyConstraints.FreezeAll ? ", locked" : "") +
