@@ -84,7 +84,8 @@ public class JumpMonitor : MonoBehaviour
 			if (successTimer > 0f)
 			{
 				// Make sure the bike isn't over-rotated (on its side or an invalid landing)
-				float bikeRotationZAbs = Mathf.Abs(transform.localRotation.z);
+				float bikeRotationZ = transform.localRotation.eulerAngles.z;
+				float bikeRotationZAbs = Mathf.Abs(bikeRotationZ > 180f ? bikeRotationZ - 360f : bikeRotationZ);
 
 				WheelHit wheelHit;
 

@@ -101,6 +101,18 @@ public class RideTests : Play
 	}
 
 	[Fact]
+	public void RollingPast50DegreesInTheWindowRescindsTheSuccess()
+	{
+		Ride();
+		Jump("20 0 0");
+		host.Run("pose 0 10 -190 20 0 -30", "wait 0.5");
+		Assert.Equal(4, Playing("Success"));
+		host.Run("pose 0 10 -190 20 0 90", "wait 0.1");
+		Assert.Equal("Crashed!", Text("FailReasonLabel"));
+		Assert.Equal(0, Playing("Success"));
+	}
+
+	[Fact]
 	public void FailedLandingShowsTheReasonBooAndThenTheStats()
 	{
 		Ride();
@@ -170,5 +182,14 @@ public class RideTests : Play
 		Assert.Equal(0, Playing("Success"));
 		host.Run("pose 0 10 -190 0 0 0", "wait 0.1");
 		Assert.Equal(fireworks + 2, Playing("Firework"));
+	}
+
+	[Fact]
+	public void ResetWithinTheDelayDisarmsTheVictoryFireworks()
+	{
+		Ride();
+		host.Run("key F", "wait 1", "key R", "wait 5");
+		Assert.False(scene.fireworks.Exists(p => p.isPlaying));
+		Assert.Equal(0, Playing("Firework"));
 	}
 }
