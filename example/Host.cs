@@ -135,6 +135,8 @@ public class Host
 			(body.constraints == RigidbodyConstraints.FreezeAll ? ", locked" : "") +
 			(scene.car.allowControl ? ", controls unlocked" : ", controls locked") +
 			(scene.bike.GetComponent<SoundController>().running ? ", engine sound on" : ""));
+		s.AppendLine("lean: rider camera moved " + (scene.riderCamera.transform.localPosition - Scene.kRiderCameraRest) +
+			" from rest, bike turning " + body.angularVelocity);
 		s.AppendLine("audio: " + string.Join(", ", AudioController.GetPlayingAudioObjects().GroupBy(a => a.audioID)
 			.Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))) +
 			"; Commentary volume " + Format(AudioController.GetCategoryVolume("Commentary")) +
@@ -143,6 +145,10 @@ public class Host
 		s.AppendLine("time of day: " + TimeSpan.FromSeconds((int)scene.timeOfDay.timeOfDay).ToString(@"hh\:mm\:ss") +
 			", light " + scene.timeOfDay.mainLight.color + " at " + Format(scene.timeOfDay.mainLight.intensity) +
 			", sun at " + scene.timeOfDay.sunObject.transform.position);
+		Material sky = scene.timeOfDay.GetComponent<MeshRenderer>().materials[0];
+		s.AppendLine("sky: day/night blend " + Format(sky.GetFloat("_DayNightBlend")) + ", dusk blend " +
+			Format(sky.GetFloat("_DuskBlend")) + ", fog " + RenderSettings.fogColor);
+		s.AppendLine("blimp: at " + GameObject.Find("Blimp").transform.position);
 		return s.ToString();
 	}
 

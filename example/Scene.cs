@@ -12,6 +12,7 @@ public class Scene
 	public const int kTakeoffLayer = 10;
 	public const int kLandingLayer = 11;
 	public static readonly Vector3 kBikeStart = new Vector3(0f, 0f, -450f);
+	public static readonly Vector3 kRiderCameraRest = new Vector3(0f, 1.2f, 0f);
 
 	/// <summary>
 	/// The HUD panels and labels in creation order, each after its parent.
@@ -56,7 +57,7 @@ public class Scene
 		weightShift.cogObject = Make("COG", bike).transform;
 
 		riderCamera = Make("OVRCameraController", rider);
-		riderCamera.transform.localPosition = new Vector3(0f, 1.2f, 0f);
+		riderCamera.transform.localPosition = kRiderCameraRest;
 		riderCamera.AddComponent<OVRCameraController>();
 		riderCamera.SetActive(false);
 		weightShift.cameraControllerObject = riderCamera.transform;
