@@ -42,11 +42,11 @@ public class WeightShift : MonoBehaviour
 		
 		if (Input.GetKey(KeyCode.RightArrow))
 		{
-			weightValueX = -0.8f;
+			weightValueX = 0.8f;
 		}
 		else if (Input.GetKey(KeyCode.LeftArrow))
 		{
-			weightValueX = 0.8f;
+			weightValueX = -0.8f;
 		}
 		
 		// Adjust COG position if we're shifting weight forward or back (affects torque)

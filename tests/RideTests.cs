@@ -21,6 +21,11 @@ public class RideTests : Play
 		Assert.Equal(0.2f, scene.weightShift.cogObject.localPosition.z, 0.001f);
 		Assert.Equal(new Vector3(0f, 1.08f, -0.12f).ToString(), scene.riderCamera.transform.localPosition.ToString());
 		Assert.True(scene.bike.rigidbody.angularVelocity.x > 0f);
+		// The right arrow rolls the bike the way the right stick pushed right does.
+		host.Run("key RightArrow 0.1");
+		float keyRoll = scene.bike.rigidbody.angularVelocity.z;
+		host.Run("axis RightXAxis 1", "wait 0.1", "axis RightXAxis 0");
+		Assert.True(keyRoll < 0f && scene.bike.rigidbody.angularVelocity.z < keyRoll);
 	}
 
 	[Fact]
