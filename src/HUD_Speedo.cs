@@ -19,7 +19,7 @@ public class HUD_Speedo : MonoBehaviour
 	void Update ()
     {
         // Converts metres per second to mph, e.g. 10 m/s reads as "22".
-        float mph = bike.rigidbody.velocity.magnitude * 2.2369363f;
+        float mph = bike.rigidbody.velocity.magnitude * JumpMonitor.kMetersPerSecondToMilesPerHour;
         speedoLabel.text = mph.ToString("F0");
 	}
 }

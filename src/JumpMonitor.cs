@@ -62,7 +62,7 @@ public class JumpMonitor : MonoBehaviour
 		if (jumpState == JumpState.JS_INPROGRESS)
 		{
 			if (Input.GetKey(KeyCode.T) ||
-					OVRGamepadController.GPC_GetButton(0))
+					OVRGamepadController.GPC_GetButton((int)OVRGamepadController.Button.A))
 			{
 				Time.timeScale = 0.4f;
 			}
