@@ -383,8 +383,8 @@ public class JumpMonitor : MonoBehaviour
 
 		// The reference direction carries the bike's own pitch, so the dot product below measures
 		// yaw alone.
-		Quaternion rrr = Quaternion.Euler(angles.x, 0f, 0f);
-		testForwardVec = rrr * testForwardVec;
+		Quaternion pitchRotation = Quaternion.Euler(angles.x, 0f, 0f);
+		testForwardVec = pitchRotation * testForwardVec;
 
 		Debug.Log("Bike rotation: " + angles + ", bike yaw: " + bikeForwardVec +
 				", final pitch test dir: " + testForwardVec);

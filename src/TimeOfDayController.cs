@@ -201,15 +201,15 @@ public class TimeOfDayController : MonoBehaviour {
 	}
 	
 	void OnGUI() {
-		GUIStyle textTexture = new GUIStyle();
-		textTexture.fontSize = 32;
+		GUIStyle textStyle = new GUIStyle();
+		textStyle.fontSize = 32;
 		
-		GUIStyle textTextureShadow = new GUIStyle();
-		textTextureShadow.fontSize = 32;
-		textTextureShadow.normal.textColor = new Color (1,1,1,1);
+		GUIStyle shadowStyle = new GUIStyle();
+		shadowStyle.fontSize = 32;
+		shadowStyle.normal.textColor = new Color (1,1,1,1);
 		
-		GUI.Label (new Rect (12, 12, 300, 40), PrintTime (timeOfDay), textTextureShadow);
-		GUI.Label (new Rect (10, 10, 300, 40), PrintTime (timeOfDay), textTexture);
+		GUI.Label (new Rect (12, 12, 300, 40), PrintTime (timeOfDay), shadowStyle);
+		GUI.Label (new Rect (10, 10, 300, 40), PrintTime (timeOfDay), textStyle);
 	}
 
 	private string PrintTime(float inputSeconds) {
