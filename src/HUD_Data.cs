@@ -72,8 +72,6 @@ public class HUD_Data : MonoBehaviour
 		{
 			return;
 		}
-		
-		bool addNewline = false;
 
 		// Pauses between lines; Enable also sets this so typing starts after a one second delay.
 		if (lineTimer > 0f)
