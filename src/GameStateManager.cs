@@ -378,7 +378,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 			ParticleCannon particleCannon = firework.GetComponent<ParticleCannon>();
 			particleCannon.Reset();
 		}
-		MonoSingleton<VictoryParticleManager>.Instance.Reset();
+		VictoryParticleManager.Instance.Reset();
 				
 		// Stop success audio
 		AudioController.Stop("Success", 3.0f);

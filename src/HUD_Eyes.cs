@@ -131,7 +131,7 @@ public class HUD_Eyes : MonoBehaviour
                     ChangeAnimState(EyelidAnimState.EAS_Done);
                     // The sequence ends only here.
                     eyePanel.SetActive(false);
-                    MonoSingleton<GameStateManager>.Instance.UnlockControls();
+                    GameStateManager.Instance.UnlockControls();
                 }
                 break;
 

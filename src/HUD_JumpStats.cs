@@ -100,7 +100,7 @@ public class HUD_JumpStats : MonoBehaviour
         {
             if( Input.GetKeyDown(KeyCode.Space) || OVRGamepadController.GPC_GetButton((int)OVRGamepadController.Button.Start) )
             {
-                MonoSingleton<GameStateManager>.Instance.Reset();
+                GameStateManager.Instance.Reset();
             }
 
             if( Input.GetKeyDown(KeyCode.Escape) || OVRGamepadController.GPC_GetButton((int)OVRGamepadController.Button.B) )

@@ -25,7 +25,7 @@ public class HUD_Success : MonoBehaviour
             if( showTimer <= 0.0f )
             {
                 showTimer = 0.0f;
-                MonoSingleton<HUDManager>.Instance.ShowStats();
+                HUDManager.Instance.ShowStats();
                 Disable();
             }
         }

@@ -29,7 +29,7 @@ public class HUD_TryAgain : MonoBehaviour
             if( showTimer <= 0.0f )
             {
                 showTimer = 0.0f;
-                MonoSingleton<HUDManager>.Instance.ShowStats();
+                HUDManager.Instance.ShowStats();
                 Disable();
             }
         }

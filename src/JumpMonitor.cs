@@ -158,20 +158,20 @@ public class JumpMonitor : MonoBehaviour
 				AudioController.Play("Success", 1f, 0f, 0f);
 				AudioController.Play("Success", 1f, 0f, 0f);
 				AudioController.Play("Success", 1f, 0f, 0f);
-				MonoSingleton<GameStateManager>.Instance.SetJumpResultObtained(0.75f);
+				GameStateManager.Instance.SetJumpResultObtained(0.75f);
 			}
 
 			if (jumpSuccessful &&
 					waitForSuccessOver)
 			{
-				MonoSingleton<HUDManager>.Instance.ShowSuccess();
+				HUDManager.Instance.ShowSuccess();
 				AudioController.Play("AnnouncerSuccess", 1f, 0f, 0f);
-				MonoSingleton<VictoryParticleManager>.Instance.Fire();
+				VictoryParticleManager.Instance.Fire();
 				jumpState = JumpState.JS_WAITFORRESET;
 			}
 			else if (!jumpSuccessful)
 			{
-				MonoSingleton<HUDManager>.Instance.ShowTryAgain();
+				HUDManager.Instance.ShowTryAgain();
 				AudioController.Stop("Success", 1f);
 				AudioController.Play("Boo", 1f, 0f, 0f);
 
@@ -186,7 +186,7 @@ public class JumpMonitor : MonoBehaviour
 				
 				// Leaving JS_DONE stops this block from replaying the failure audio every frame.
 				jumpState = JumpState.JS_WAITFORRESET;
-				MonoSingleton<GameStateManager>.Instance.SetJumpResultObtained(0.25f);
+				GameStateManager.Instance.SetJumpResultObtained(0.25f);
 			}
 		}
 	}
@@ -325,7 +325,7 @@ public class JumpMonitor : MonoBehaviour
 	{
 		jumpSuccessful = false;
 		successTimer = 0f;
-		MonoSingleton<HUDManager>.Instance.SetJumpStats(jumpDistance, takeOffSpeed, jumpTimer, JumpFailReason.JFR_CRASH, 0f);
+		HUDManager.Instance.SetJumpStats(jumpDistance, takeOffSpeed, jumpTimer, JumpFailReason.JFR_CRASH, 0f);
 		Debug.Log("Rescinding success! maxNoWheelCollisionTime: " + maxNoWheelCollisionTime);
 	}
 
@@ -358,7 +358,7 @@ public class JumpMonitor : MonoBehaviour
 			waitForSuccessOver = false;
 		}
 		
-		MonoSingleton<HUDManager>.Instance.SetJumpStats(jumpDistance, takeOffSpeed, jumpTimer, failReason, score);
+		HUDManager.Instance.SetJumpStats(jumpDistance, takeOffSpeed, jumpTimer, failReason, score);
 		
 		Debug.Log("Takeoff speed: " + takeOffSpeed.ToString("F1") + " mph, " +
 			"jump distance: " + jumpDistance.ToString("F2") + " ft, " +
