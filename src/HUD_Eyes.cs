@@ -55,24 +55,24 @@ public class HUD_Eyes : MonoBehaviour
         // Both arrays are indexed by EyelidAnimState and sized by EAS_NumAnimStates, so a new
         // state needs an entry in each. The bottom lid moves to the negated target.
         animTargetY = new float[(int)EyelidAnimState.EAS_NumAnimStates];
-        animTargetY[0] = 0.0f;
-        animTargetY[1] = 0.0f;
-        animTargetY[2] = 10.0f;
-        animTargetY[3] = 0.5f;
+        animTargetY[(int)EyelidAnimState.EAS_None] = 0.0f;
+        animTargetY[(int)EyelidAnimState.EAS_Waiting] = 0.0f;
+        animTargetY[(int)EyelidAnimState.EAS_OpenHalfway] = 10.0f;
+        animTargetY[(int)EyelidAnimState.EAS_CloseSlightly] = 0.5f;
         // Same target as CloseSlightly, so this state is a 1 s hold with no movement.
-        animTargetY[4] = 0.5f;
-        animTargetY[5] = 30.0f;
-        animTargetY[6] = 30.0f;
+        animTargetY[(int)EyelidAnimState.EAS_WaitSlightlyClosed] = 0.5f;
+        animTargetY[(int)EyelidAnimState.EAS_OpenFully] = 30.0f;
+        animTargetY[(int)EyelidAnimState.EAS_Done] = 30.0f;
 
         animBlendTime = new float[(int)EyelidAnimState.EAS_NumAnimStates];
-        animBlendTime[0] = 0.0f;
+        animBlendTime[(int)EyelidAnimState.EAS_None] = 0.0f;
         // Waiting uses its blend time as a plain delay of 5 s before the eyes start opening.
-        animBlendTime[1] = 5.0f;
-        animBlendTime[2] = 1.0f;
-        animBlendTime[3] = 0.75f;
-        animBlendTime[4] = 1.0f;
-        animBlendTime[5] = 0.50f;
-        animBlendTime[6] = 0.0f;
+        animBlendTime[(int)EyelidAnimState.EAS_Waiting] = 5.0f;
+        animBlendTime[(int)EyelidAnimState.EAS_OpenHalfway] = 1.0f;
+        animBlendTime[(int)EyelidAnimState.EAS_CloseSlightly] = 0.75f;
+        animBlendTime[(int)EyelidAnimState.EAS_WaitSlightlyClosed] = 1.0f;
+        animBlendTime[(int)EyelidAnimState.EAS_OpenFully] = 0.50f;
+        animBlendTime[(int)EyelidAnimState.EAS_Done] = 0.0f;
 
         eyePanel.SetActive(false);
 	}
