@@ -208,8 +208,9 @@ public class TimeOfDayController : MonoBehaviour {
 		shadowStyle.fontSize = 32;
 		shadowStyle.normal.textColor = new Color (1,1,1,1);
 		
-		GUI.Label (new Rect (12, 12, 300, 40), PrintTime (timeOfDay), shadowStyle);
-		GUI.Label (new Rect (10, 10, 300, 40), PrintTime (timeOfDay), textStyle);
+		string time = PrintTime (timeOfDay);
+		GUI.Label (new Rect (12, 12, 300, 40), time, shadowStyle);
+		GUI.Label (new Rect (10, 10, 300, 40), time, textStyle);
 	}
 
 	private string PrintTime(float inputSeconds) {
